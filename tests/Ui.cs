@@ -11,6 +11,7 @@ using AddressPlus;
 static class Ui
 {
     static Exception failure;		// from a dialog's answer
+    static System.Collections.Generic.List<Timer> timers = new System.Collections.Generic.List<Timer>();
 
 
     public static void Run(Action<frmMain> test)
@@ -41,6 +42,9 @@ static class Ui
         finally
         {
             watchdog.Dispose();
+            foreach (Timer timer in timers)
+                timer.Dispose();
+            timers.Clear();
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 f.Dispose();
         }
@@ -55,13 +59,14 @@ static class Ui
             f.Close();
     }
 
-    /// <summary>Answers the next dialog of type T once it is shown.</summary>
+    /// <summary>Answers the next dialog of type T once it is shown; the newest where several are.</summary>
     public static void OnDialog<T>(Action<T> answer) where T : Form
     {
         Timer timer = new Timer { Interval = 50 };
+        timers.Add(timer);
         timer.Tick += (s, e) =>
         {
-            T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && !(f is frmMain) && !(f is FlashPlayer));
+            T dlg = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && !(f is frmMain) && !(f is FlashPlayer));
             if (dlg == null)
                 return;
             timer.Dispose();
