@@ -14,7 +14,7 @@ static class Ui
     static System.Collections.Generic.List<Timer> timers = new System.Collections.Generic.List<Timer>();
 
 
-    public static void Run(Action<frmMain> test)
+    public static void Run(Action<frmMain> test, bool bHelpClips = false)
     {
         // dlgSearch reads Locality.txt from Application.StartupPath, which under the test host is the
         // host's own folder, not the program's.
@@ -25,8 +25,9 @@ static class Ui
         Exception error = null;
         failure = null;
         frmMain frm = new frmMain();
-        frm.bFirstLookup = false;
+        frm.bFirstLookup = bHelpClips;
         frm.Show();
+        Application.DoEvents();
         // A dialog that no test answers is closed, so that a fault can't hang the run.
         Timer watchdog = new Timer { Interval = 15000 };
         watchdog.Tick += (s, e) => { watchdog.Stop(); error = new Exception("a dialog was left open"); CloseDialogs(); };

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 
 namespace AddressPlus
@@ -48,7 +49,7 @@ namespace AddressPlus
 			for (int i = 0; i < lstFrames.Count; i++)
 			{
 				MemoryStream ms = new MemoryStream();
-				callback(lstFrames[i], i).Save(ms, ImageFormat.Gif);
+				Indexed(callback(lstFrames[i], i)).Save(ms, ImageFormat.Gif);
 				byte[] g = ms.ToArray();
 
 				// Header (6 bytes), logical screen descriptor (7), then any global colour table
@@ -102,6 +103,46 @@ namespace AddressPlus
 			}
 			w.Write((byte)0x3B);
 			w.Flush();
+		}
+
+		/// <summary>
+		/// System.Drawing's GIF encoder may reduce the colours of a 32-bit image; a frame of 256
+		/// colours or fewer is handed to it as an 8-bit indexed image with those exact colours.
+		/// </summary>
+		private static Bitmap Indexed(Bitmap bm)
+		{
+			Rectangle rect = new Rectangle(0, 0, bm.Width, bm.Height);
+			int[] aPixels = new int[bm.Width * bm.Height];
+			BitmapData data = bm.LockBits(rect, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+			for (int y = 0; y < bm.Height; y++)
+				Marshal.Copy(data.Scan0 + y * data.Stride, aPixels, y * bm.Width, bm.Width);
+			bm.UnlockBits(data);
+
+			Dictionary<int, byte> dictColours = new Dictionary<int, byte>();
+			foreach (int nPixel in aPixels)
+			{
+				if (dictColours.ContainsKey(nPixel))
+					continue;
+				if (dictColours.Count == 256)
+					return bm;
+				dictColours[nPixel] = (byte)dictColours.Count;
+			}
+
+			Bitmap bmIndexed = new Bitmap(bm.Width, bm.Height, PixelFormat.Format8bppIndexed);
+			ColorPalette palette = bmIndexed.Palette;
+			foreach (KeyValuePair<int, byte> colour in dictColours)
+				palette.Entries[colour.Value] = Color.FromArgb(colour.Key);
+			bmIndexed.Palette = palette;
+			data = bmIndexed.LockBits(rect, ImageLockMode.WriteOnly, PixelFormat.Format8bppIndexed);
+			byte[] aRow = new byte[bm.Width];
+			for (int y = 0; y < bm.Height; y++)
+			{
+				for (int x = 0; x < bm.Width; x++)
+					aRow[x] = dictColours[aPixels[y * bm.Width + x]];
+				Marshal.Copy(aRow, 0, data.Scan0 + y * data.Stride, bm.Width);
+			}
+			bmIndexed.UnlockBits(data);
+			return bmIndexed;
 		}
 
 		public void Dispose()

@@ -89,6 +89,7 @@ namespace AddressPlus
 
 		private void OnLookup(object sender, EventArgs e)
 		{
+			StopMovie();
 			string sPostcode = txtPostcode.Text.ToUpper().Trim();
 			if (objAdr.SeekPostcode(sPostcode) != 0)
 			{
@@ -163,7 +164,9 @@ namespace AddressPlus
 		{
 			if (movDlg != null)
 			{
+				// Dispose too: a clip disabled behind a closing modal dialog ignores Close
 				movDlg.Close();
+				movDlg.Dispose();
 				movDlg = null;
 			}
 		}
