@@ -8,7 +8,8 @@ using Xunit;
 
 public class SearchTests
 {
-    // Opens Search... in the main window, fills the fields and runs the search; the answer closes it.
+    // Opens Search... in the main window, fills the fields and runs the search, which keeps the
+    // dialog open; the answer closes it.
     static void Search(frmMain frm, string sPlace, string sStreet, string sPremise, string sOrg, Action<dlgSearch> answer, string sOutcode = "", string sSector = "", Action<Form> refusal = null)
     {
         Ui.OnDialog<dlgSearch>(dlg =>
@@ -21,7 +22,12 @@ public class SearchTests
             Ui.Get<TextBox>(dlg, "edtSectorCode").Text = sSector;
             if (refusal != null)
                 Ui.OnDialog<Form>(refusal);
+            bool bClosing = false;
+            FormClosingEventHandler closing = (s, e) => bClosing = true;
+            dlg.FormClosing += closing;
             Ui.Click(dlg, "btnOK");
+            dlg.FormClosing -= closing;
+            Assert.False(bClosing, "a search closed the dialog");
             answer(dlg);
         });
         Ui.Click(frm, "btnSearch");

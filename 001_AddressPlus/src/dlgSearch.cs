@@ -235,10 +235,11 @@ namespace AddressPlus
             string sPostcode;
 			int j;
 
-			// btnOK carries DialogResult.OK from the designer, so a click closes the dialog unless
-			// this handler sets DialogResult itself; every path that must keep the dialog open
-			// therefore sets DialogResult.None. With no parameter change since the last search, OK
-			// returns the selected postcode's premises; otherwise it runs a new search.
+			// btnOK carries no DialogResult: this handler sets it on every path, OK or Cancel to
+			// close and None to keep the dialog open (where a button's DialogResult closes a modal
+			// dialog before its Click handler runs, a search closed it). With no parameter change
+			// since the last search, OK returns the selected postcode's premises; otherwise it runs
+			// a new search.
 			if(!bParamChange)
 			{
 				// Now we see if the user has selected one of the search results, then return the array of 
@@ -2683,7 +2684,6 @@ namespace AddressPlus
             // 
             // btnOK
             // 
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOK.Location = new System.Drawing.Point(313, 208);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(71, 33);
