@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.ExceptionServices;
@@ -11,8 +12,7 @@ using AddressPlus;
 static class Ui
 {
     static Exception failure;		// from a dialog's answer
-    static System.Collections.Generic.List<Timer> timers = new System.Collections.Generic.List<Timer>();
-
+    static List<Timer> timers = new List<Timer>();		// answers not yet given
 
     public static void Run(Action<frmMain> test, bool bHelpClips = false)
     {
