@@ -124,8 +124,7 @@ public class SearchTests
 
     static object Call(dlgSearch dlg, string sMethod, params object[] args)
     {
-        object result = typeof(dlgSearch).GetMethod(sMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, args);
-        return result;
+        return typeof(dlgSearch).GetMethod(sMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, args);
     }
 
     [Fact]
