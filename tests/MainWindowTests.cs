@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AddressPlus;
 using Xunit;
@@ -88,9 +89,18 @@ public class MainWindowTests
             Assert.False(bReset);
 
             string sTitle = null;
-            Ui.OnDialog<dlgAbout>(dlg => { sTitle = dlg.Text; dlg.Close(); });
+            bool bClosed = false;
+            Ui.OnDialog<dlgAbout>(dlg =>
+            {
+                sTitle = dlg.Text;
+                // a click inside the box
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(EventArgs) }, null).Invoke(dlg, new object[] { EventArgs.Empty });
+                bClosed = !dlg.Visible;
+                dlg.Close();		// where the click did not
+            });
             Ui.Click(frm, "btnAbout");
             Assert.Equal("About Address+", sTitle);
+            Assert.True(bClosed);
         });
     }
 

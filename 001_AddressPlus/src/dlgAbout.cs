@@ -116,6 +116,7 @@ namespace AddressPlus
 			this.MinimizeBox = false;
 			this.Name = "dlgAbout";
 			this.Text = "About Address";
+			this.Click += new System.EventHandler( this.OnClick );
 			this.Activated += new System.EventHandler( this.OnActivate );
 			this.Load += new System.EventHandler( this.OnLoad );
 			((System.ComponentModel.ISupportInitialize)(this.imgAboutMask1)).EndInit();
