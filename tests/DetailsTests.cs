@@ -7,6 +7,8 @@ using Xunit;
 
 public class DetailsTests
 {
+    static WeakReference dialog;	// the last dialog that Details read
+
     // Looks the postcode up in the main window, opens Details... and reads the named controls once
     // the what3words worker has filled its box.
     static string[] Details(frmMain frm, string sPostcode, params string[] aControls)
@@ -21,6 +23,7 @@ public class DetailsTests
                 return;
             }
             aText = aControls.Select(s => Ui.Get<Control>(dlg, s).Visible ? Ui.Get<Control>(dlg, s).Text : null).ToArray();
+            dialog = new WeakReference(dlg);
             dlg.Close();
         };
         Ui.OnDialog<dlgSelectPremise>(dlg => Ui.Click(dlg, "btnOK"));
@@ -43,6 +46,11 @@ public class DetailsTests
             Assert.Contains("\"E,52° 12' ", aText[9]);
             Assert.Equal(3, aText[10].Split('.').Length);
         });
+        // A closed dialog leaves no idle handler behind to keep it
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        GC.Collect();
+        Assert.False(dialog.IsAlive);
     }
 
     [Fact]

@@ -364,8 +364,6 @@ namespace AddressPlus
             Point pNI0Mile = new Point(27, 55);
             Point pNI260Mile = new Point(34, 68);
 
-            Graphics graph = Graphics.FromImage(picUK.Image);
-
             int nGridRefX = 0;
             int nGridRefY = 0;
             string sIslandID = "";
@@ -408,6 +406,7 @@ namespace AddressPlus
             }
             
             // Draw embedded image for position
+            Graphics graph = Graphics.FromImage(picUK.Image);
             Image img = frmParent.GetEmbeddedImage("AddressPlus.MapPin.png");
             // The pin's bottom centre is its tip, so it is anchored on the point. The pin is drawn
             // onto picUK.Image itself.
@@ -451,6 +450,7 @@ namespace AddressPlus
         }
         private void OnClosing(object sender, FormClosingEventArgs e)
         {
+            Application.Idle -= new EventHandler(OnIdle);
         }
     }
 }
