@@ -103,6 +103,11 @@ public class SearchTests
             Search(frm, "", "Acacia", "", "", dlg => { Ui.Click(dlg, "btnOK"); aSelected = dlg.aPremSelected; }, "CB1");
             Assert.Equal(new[] { "CB1 1AA R0" }, aSelected.Cast<CPremise>().Select(p => p.sPostcode + " " + p.cCategory + p.nPremRecPos));
             Assert.Equal(new[] { "7 Acacia Road", "CAMBRIDGE", "Cambridgeshire", "CB1 1AA" }, Ui.Get<TextBox>(frm, "txtAddress").Lines);
+
+            // A result list shows its own postcode's premises wherever the last lookup left the engine
+            dlgSelectPremise dlgPrem = new dlgSelectPremise(frm, new ArrayList { new CPremise("CB2 4BE", 0, 'R', 1) });
+            dlgPrem.Show();
+            Assert.Equal(new object[] { "4" }, Ui.Get<ListBox>(dlgPrem, "listBoxRes").Items.Cast<object>());
         });
     }
 

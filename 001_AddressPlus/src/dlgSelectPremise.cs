@@ -145,6 +145,7 @@ namespace AddressPlus
 			nDupRoadPos = objPrem.nDupRoadPos;
 
 			// Set pointers to record in correct road. Need to load the street header fields to refresh locations.
+			frmParent.objAdr.SeekPostcode(sPostcode);
 			for (int i=0; i < nDupRoadPos; i++)
 				frmParent.objAdr.SkipPAFRecord();
 
@@ -442,7 +443,7 @@ namespace AddressPlus
 		{
 			// The tip text is set once per hovered item, after the pointer has rested on it for
 			// more than 300 ms. Moving to another item restarts the timer.
-			ListBox sb = tabCtrlPremises.SelectedIndex == 0 ? listBoxRes : listBoxComm;
+			ListBox sb = tabCtrlPremises.SelectedTab == tabResidential ? listBoxRes : listBoxComm;
 			if (sb == null)
 				return;
 			

@@ -185,7 +185,6 @@ namespace AddressPlus
 				return;
 			}
 
-			objAdr.SeekPostcode(prem.sPostcode);
 			dlgSelectPremise dlgPrem = new dlgSelectPremise(this, dlg.aPremSelected);
 			if (dlgPrem.ShowDialog(this) == DialogResult.OK && dlgPrem.premSelected != null)
 				ShowAddress(dlgPrem.premSelected);
