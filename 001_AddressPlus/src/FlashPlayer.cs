@@ -73,6 +73,7 @@ namespace AddressPlus
 			sizeMovie.Height = 275;
 			rgnClip = MakeRegion4();
 			Gif gifTicks = new Gif(s, 0, 50);
+			gifTicks.Dispose();
 			movStage = frmMain.MovieStage.SUMMARY;
 		}
 
@@ -131,7 +132,7 @@ namespace AddressPlus
 		private Region MakeRegion4()
 		{
 			GraphicsPath gp = new GraphicsPath();
-			gp.AddEllipse(0, 0, 338, 275);
+			gp.AddEllipse(0, 0, 339, 275);
 			return new Region(gp);
 		}
 
@@ -188,6 +189,7 @@ namespace AddressPlus
 			// this can run only once per player. The stream stays open because Image.FromStream
 			// needs it for the image's lifetime.
 			gifStats.Save(me, ModifyFrame);
+			me.Position = 0;
 			Image img = Image.FromStream(me);
 
 			gifStats.Dispose();

@@ -417,8 +417,8 @@ namespace AddressPlus
 
                             // One postcode can span several consecutive road records; nDup is the
                             // record's position within that run. The loop keeps the first record
-                            // that matches, or stops when the next record no longer begins with
-                            // the candidate.
+                            // that matches, or stops at the end of the data or when the next
+                            // record no longer begins with the candidate.
                             while (true)
                             {
                                 ArrayList aList = new ArrayList();
@@ -439,7 +439,8 @@ namespace AddressPlus
                                     break;
                                 }
 
-                                frmParent.objAdr.SkipPAFRecord();
+                                if (!frmParent.objAdr.SkipPAFRecord())
+                                    break;
                                 string sRoadData = "";
                                 frmParent.objAdr.GetRoadData(ref sRoadData);
 
@@ -2087,6 +2088,8 @@ namespace AddressPlus
 
 			// The idx returned will be a negative number if not present
 			int nIdx = aPlaces.BinarySearch(new CStrNoCase(sPlace + ",("));
+			if(-nIdx-1 == aPlaces.Count)
+				return "";
 
 			// Searching for place + ",(" lands on the entry "place,(County)" when present; for a
 			// miss -nIdx-1 is the insertion point, whose entry is then checked, case-sensitively,
@@ -2344,7 +2347,7 @@ namespace AddressPlus
 		//-----------------------------------------------------------------------------------------
 		private void OnDrawPremList(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			e.Graphics.FillRectangle(new SolidBrush(Color.LightYellow), lblPremList.ClientRectangle);
+			e.Graphics.FillRectangle(Brushes.LightYellow, lblPremList.ClientRectangle);
 			
 			// trim off lines if scrolled
 			int nScrollVal = scrlPrem.Value;
@@ -2360,7 +2363,7 @@ namespace AddressPlus
 					lblPremList.Text = sPremList.Substring(nSearch+2);
 			}
 			
-			e.Graphics.DrawString(lblPremList.Text, lblPremList.Font, new SolidBrush(Color.Black), 0, 0);
+			e.Graphics.DrawString(lblPremList.Text, lblPremList.Font, Brushes.Black, 0, 0);
 			
 		}	// OnDrawPremList
 
