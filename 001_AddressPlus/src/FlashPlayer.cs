@@ -72,8 +72,6 @@ namespace AddressPlus
 			sizeMovie.Width = 339;
 			sizeMovie.Height = 275;
 			rgnClip = MakeRegion4();
-			Gif gifTicks = new Gif(s, 0, 50);
-			gifTicks.Dispose();
 			movStage = frmMain.MovieStage.SUMMARY;
 		}
 
