@@ -80,9 +80,7 @@ namespace AddressPlus {
 		/// </summary>
 		private void OnActivate( object sender, EventArgs e )
 		{
-			System.Drawing.Point pt = this.frmParent.Location;
-
-			pt = new System.Drawing.Point( this.frmParent.Location.X + (this.frmParent.Width / 2),
+			System.Drawing.Point pt = new System.Drawing.Point( this.frmParent.Location.X + (this.frmParent.Width / 2),
 				this.frmParent.Location.Y + (this.frmParent.Height / 4) );
 
 			System.Drawing.Rectangle r = Screen.PrimaryScreen.Bounds; // get the desktop size

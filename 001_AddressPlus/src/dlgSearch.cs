@@ -213,7 +213,6 @@ namespace AddressPlus
 			Point pntDlgPos;
 			Rectangle rcDesktop;
 
-			Point pntParentPos = frmParent.Location;
 			pntDlgPos = new Point(frmParent.Location.X + frmParent.Width/2,
 								  frmParent.Location.Y - frmParent.Height / 4);
 

@@ -194,7 +194,6 @@ namespace AddressPlus
 		/// </summary>
 		private void OnActivate(object sender, EventArgs e)
 		{
-			Point ptMain = frmParent.Location;
 			// Example: a parent at (100, 400) sized 600x400 gives (400, 300). X is then clamped so
 			// the right edge stays within the primary screen's width, and Y is kept at 0 or below
 			// the top. This runs on every activation.

@@ -53,7 +53,6 @@ namespace AddressPlus
 
 		private void OnActivate(object sender, EventArgs e)
 		{
-			Point ptMain = frmParent.Location;
 			// Unlike the premise dialog, this one sits below the parent's top (+Height/4), not
 			// above it.
 			Point newLoc = new Point(frmParent.Location.X + frmParent.Width/2, frmParent.Location.Y + frmParent.Height/4);
