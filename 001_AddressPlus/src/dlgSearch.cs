@@ -830,13 +830,11 @@ namespace AddressPlus
 				}
 				else
 					sOutCode = sDistrict;
-				
-				string sOutcode4 = sOutCode;
 
 				if(sOutcodes != "")
 				{
 					// Check to see if district is in Town locality list
-					if(sOutcodes.IndexOf(sOutcode4) < 0)
+					if(sOutcodes.IndexOf(sOutCode) < 0)
 					{
 						MessageBox.Show("Place name not compatible with given postcode element", 
 										 "Address", MessageBoxButtons.OK, MessageBoxIcon.Stop);
@@ -947,7 +945,6 @@ namespace AddressPlus
 				// The bug here was because Areas were always padded to 4 bytes - now fixed
 				string sOutCode = sOutcodes.Substring(i*4, 4).TrimEnd();
 				// Trimmed blocks are "CB1" for an outward code or "CB" for area letters.
-				int nOutcodeLen = sOutCode.Length;		// NB 'Area' parse length, not as defined in the SEO file
 
 				bool bAreaCode = false;
 				if(sOutCode.Length == 1)
@@ -1018,8 +1015,6 @@ namespace AddressPlus
 					}
 					else
 						nDup ++;
-
-					double nProgress = (double)i / (double)nCodes;
 
 					if(nCodes == 1)
 						DistrictRank(sRoadPostcode);
