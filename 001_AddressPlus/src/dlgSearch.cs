@@ -710,17 +710,17 @@ namespace AddressPlus
 				return false;
 			}
 
-			bool bOutcodeIsDistrict;
+			bool bOutcodeIsArea;
 			// Area letters are one or two, decided by the second character: "CB1" gives 2, "B12"
 			// gives 1, "C" gives 1.
-			int nOutcodeLen = 	sDistrict.Length == 1 ? 1 :
+			int nAreaCodeLen = 	sDistrict.Length == 1 ? 1 :
 								Char.IsLetter(sDistrict[1]) ?  2 : 1;
 
 			// True only when the entry is nothing but area letters, e.g. "CB"; a sector needs a
 			// full outward code such as "CB1".
-			bOutcodeIsDistrict = nOutcodeLen == sDistrict.Length;
+			bOutcodeIsArea = nAreaCodeLen == sDistrict.Length;
 
-			if(bOutcodeIsDistrict)
+			if(bOutcodeIsArea)
 			{
 				if(sSector != "")
 				{
@@ -735,7 +735,7 @@ namespace AddressPlus
 			// With a sector, a probe postcode is built, e.g. "CB1" and "2" give "CB1 2AA";
 			// otherwise the outward code alone is sought. Results 0 and 1 are accepted; 2 or more
 			// are reported as invalid.
-			if(!bOutcodeIsDistrict && (sSector != ""))
+			if(!bOutcodeIsArea && (sSector != ""))
 				sPostcode = sPostcode + ' ' + sSector + "AA";
 
 			int nRet = frmParent.objAdr.SeekPostcode(sPostcode);
@@ -820,11 +820,11 @@ namespace AddressPlus
 				// A full outward code is padded to a 4-character block, e.g. "CB1" to "CB1 "; bare
 				// area letters stay short so IndexOf below finds any block that begins with them,
 				// e.g. "CB" inside "CB1 ".
-				int nOutcodeLen = 	sDistrict.Length == 1 ? 1 :
+				int nAreaCodeLen = 	sDistrict.Length == 1 ? 1 :
 									Char.IsLetter(sDistrict[1]) ?  2 : 1;
 
 				// It's safest to switch between a 1 or 2 byte code here
-				if(nOutcodeLen < sDistrict.Length)
+				if(nAreaCodeLen < sDistrict.Length)
 				{
 					sOutCode = sDistrict.PadRight(4, ' '); sDistrict = sOutCode;
 				}
@@ -1342,22 +1342,22 @@ namespace AddressPlus
 					return false;
 			}
 
-			bool bOutcodeIsDistrict = false;
+			bool bOutcodeIsArea = false;
 
 			if(sOutcode.Length == 1)
-				bOutcodeIsDistrict = true;
+				bOutcodeIsArea = true;
 			else if(sOutcode.Length == 2)
-				bOutcodeIsDistrict = Char.IsLetter(sOutcode[1]);
+				bOutcodeIsArea = Char.IsLetter(sOutcode[1]);
 
-			int nOutcodeLen = 	Char.IsLetter(sPostcode[1]) ?  2 : 1;
+			int nAreaCodeLen = 	Char.IsLetter(sPostcode[1]) ?  2 : 1;
 
-			if(bOutcodeIsDistrict)
+			if(bOutcodeIsArea)
 			{
 				// The length check stops area "C" from matching postcodes in "CB".
-				if(sOutcode.Length != nOutcodeLen)
+				if(sOutcode.Length != nAreaCodeLen)
 					return false;
 
-				if(sPostcode.Substring(0, nOutcodeLen) != sOutcode)
+				if(sPostcode.Substring(0, nAreaCodeLen) != sOutcode)
 					return false;
 			}
 			else
@@ -1388,11 +1388,11 @@ namespace AddressPlus
 			if(sPremRec == "")
 				return false;
 
-			string[] aPremNames = sPremRec.Split(',');
+			string[] aPremFields = sPremRec.Split(',');
 			// Premise records are comma-separated: the first character of field 1 is the category
 			// stored with each match, field 4 holds main numbers and field 5 organisation numbers,
 			// each list ';'-separated.
-			char cPremCategory = aPremNames[1][0];
+			char cPremCategory = aPremFields[1][0];
 
 			bool bIsNumeric = true;		// Check if the premise name is a numeric string
 			for(int i=0; i < nLen; i++)
@@ -1423,7 +1423,7 @@ namespace AddressPlus
 			}
 
 			aResults.Clear();
-            string[] sMainNum = aPremNames[4].Split(';');
+            string[] sMainNum = aPremFields[4].Split(';');
             
 			// MAIN number matches - must match starting position
 			for(int i=0; i < sMainNum.Length; i++)
@@ -1443,10 +1443,10 @@ namespace AddressPlus
 					int nDash = sRecName.IndexOf('-');
 					if(nDash > 0)
 					{
-						string sPrem10 = sRecName.Substring(0, nDash);
-						string sPrem11 = sRecName.Substring(nDash+1);
+						string sRecRangeStart = sRecName.Substring(0, nDash);
+						string sRecRangeEnd = sRecName.Substring(nDash+1);
 
-						if(sPremName == sPrem10 || sPremName == sPrem11)
+						if(sPremName == sRecRangeStart || sPremName == sRecRangeEnd)
 							bSearchMatch = true;
 					}
 				}
@@ -1456,7 +1456,7 @@ namespace AddressPlus
 			}
 
 			// ORGANISATION number match - must occur in string
-			string[] sOrgNum = aPremNames[5].Split(';');
+			string[] sOrgNum = aPremFields[5].Split(';');
 			for(int idx2=0; idx2 < sOrgNum.Length; idx2++)
 			{
 				string sRec2 = sOrgNum[idx2];
@@ -1576,8 +1576,8 @@ namespace AddressPlus
 			else if(sPremRec != "")
 			{
 				// Field 2 of the non-residential record holds ';'-separated premise names.
-				string[] aPremNames = sPremRec.Split(',');
-				string[] aPremList = aPremNames[2].Split(';');
+				string[] aPremFields = sPremRec.Split(',');
+				string[] aPremList = aPremFields[2].Split(';');
 				bool bSearchMatch = false;
 
 				//Check for Non-residential premise name
@@ -1841,13 +1841,13 @@ namespace AddressPlus
 				return;		// Counter measure for the bug
 
 			// This will cause the items in the list to be reset
-			string sTownADL = (string)cmbTown.Items[nIdx];
+			string sPlace = (string)cmbTown.Items[nIdx];
 
 			// txtcmbTown is set before cmbTown.Text so that OnTownTextChange sees the same text,
 			// returns early and leaves the list and bTownSelected alone.
 			bTownSelected = true;
-			txtcmbTown = sTownADL ;
-			cmbTown.Text = sTownADL ;
+			txtcmbTown = sPlace ;
+			cmbTown.Text = sPlace ;
 			bParamChange = true;
 		}
 
@@ -2401,8 +2401,8 @@ namespace AddressPlus
 
 			// Get number portion of postcode
 			int nLetters = Char.IsLetter(sPostcode[1]) ? 2 : 1;
-			string sFullPostcode = sPostcode.Substring(0, sPostcode.Length-4);
-			string sDistrict = sPostcode.Substring(0, nLetters);
+			string sOutcode = sPostcode.Substring(0, sPostcode.Length-4);
+			string sArea = sPostcode.Substring(0, nLetters);
 
 			int nCountEqual = 0;
 			int nTotal = 0;
@@ -2415,10 +2415,10 @@ namespace AddressPlus
 					continue;
 
 				int nLettersRec = Char.IsLetter(sRec[1]) ? 2 : 1;
-				string sDistrictRec = sRec.Substring(0, nLettersRec);
+				string sAreaRec = sRec.Substring(0, nLettersRec);
 
 				// Find records which have smaller sort values
-				int nCompare = String.Compare(sDistrictRec, sDistrict);
+				int nCompare = String.Compare(sAreaRec, sArea);
 				if(nCompare >= 0)
 				{
 					if(nCompare > 0)
@@ -2427,7 +2427,7 @@ namespace AddressPlus
 					// If the task is to count the records before this one, there is a special case
 					// for the first record:
 					if(!bFound)
-						bFound = (sFullPostcode == sRec);
+						bFound = (sOutcode == sRec);
 
 					if(!bFound)
 						nCountEqual ++;
