@@ -187,15 +187,11 @@ namespace AddressPlus
             int nGridRefY = 0;
             if (aPostzon.Length >= 3)
             {
-                string s = "";
-                string t = "";
-                s = aPostzon[1];
-                t = aPostzon[2];
                 try
                 {
                     // If parsing fails, bGridRef stays false, so a partly set X is never shown.
-                    nGridRefX = Convert.ToInt32(s);
-                    nGridRefY = Convert.ToInt32(t);
+                    nGridRefX = Convert.ToInt32(aPostzon[1]);
+                    nGridRefY = Convert.ToInt32(aPostzon[2]);
                     bGridRef = true;
                 }
                 catch
@@ -226,10 +222,10 @@ namespace AddressPlus
                     txtGridRef.Text += " (Ireland)";
                 // Latitude is always suffixed N. FormatBearing drops the sign, so longitude takes
                 // W or E from dLong.
-                string dLatdms = FormatBearing(dLat) + 'N';
-                string dLongdms = FormatBearing(dLong);
-                dLongdms += (dLong < 0.0 ? 'W' : 'E');
-                txtLongLat.Text = dLongdms + ',' + dLatdms;
+                string sLatDms = FormatBearing(dLat) + 'N';
+                string sLongDms = FormatBearing(dLong);
+                sLongDms += (dLong < 0.0 ? 'W' : 'E');
+                txtLongLat.Text = sLongDms + ',' + sLatDms;
             }
             // dLong and dLat must be set before the worker starts, because DoWork reads them. With
             // no grid reference it looks up 0,0.
