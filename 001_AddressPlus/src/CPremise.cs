@@ -122,31 +122,31 @@ namespace AddressPlus {
         /// </summary>
         public static string PrefixPremise(string sPremise, string sAddress, bool bLabel) {
             string sRetAdr = "";
-            char nLastCh;
+            char cLastCh;
             int nChInPrem = sPremise.Length;
             // An empty premise leaves the address unchanged.
             if (nChInPrem < 1) return sAddress;
-            bool bAd2 = false;
+            bool bTwoDelims = false;
             Char cDel = bLabel ? '\r' : ';';
             int nPos = sAddress.IndexOf(cDel);
             if (nPos > 0) {
                 nPos = sAddress.IndexOf(cDel, nPos+1);
                 if (nPos > 0) {
-                    bAd2 = true;
+                    bTwoDelims = true;
                 }
             }
 
             bool bAppend = true;
-            if (bAd2 == true) {
+            if (bTwoDelims == true) {
                 if (sPremise.IndexOf("PO Box") >= 0) {
                 } else {
-                    nLastCh = sPremise[nChInPrem - 1];
-                    if (char.IsDigit(nLastCh)) {
+                    cLastCh = sPremise[nChInPrem - 1];
+                    if (char.IsDigit(cLastCh)) {
                         bAppend = false;
                     } else {
                         if (nChInPrem > 1) {
-                            nLastCh = sPremise[nChInPrem - 2];
-                            if (char.IsDigit(nLastCh)) {
+                            cLastCh = sPremise[nChInPrem - 2];
+                            if (char.IsDigit(cLastCh)) {
                                 bAppend = false;
                             }
                         }

@@ -442,13 +442,13 @@ namespace AddressPlus
 		{
 			// The tip text is set once per hovered item, after the pointer has rested on it for
 			// more than 300 ms. Moving to another item restarts the timer.
-			ListBox sb = tabCtrlPremises.SelectedTab == tabResidential ? listBoxRes : listBoxComm;
-			if (sb == null)
+			ListBox listBoxShown = tabCtrlPremises.SelectedTab == tabResidential ? listBoxRes : listBoxComm;
+			if (listBoxShown == null)
 				return;
 			
 			Point pt    = System.Windows.Forms.Cursor.Position;
-			Point ptLoc = sb.PointToClient(pt);
-			int nCurrItem = sb.IndexFromPoint(ptLoc);
+			Point ptLoc = listBoxShown.PointToClient(pt);
+			int nCurrItem = listBoxShown.IndexFromPoint(ptLoc);
 
 			if (nCurrItem >= 0)
 			{
@@ -457,8 +457,8 @@ namespace AddressPlus
 					TimeSpan tsHover = System.DateTime.Now - timHoverResult;
 					if (!bShowTipResult && tsHover.TotalMilliseconds > 300)
 					{
-						string sTip = (string) sb.Items[nHoverResult]; // get tooltip content from highlighted result item.
-						tipListResults.SetToolTip(sb, sTip);
+						string sTip = (string) listBoxShown.Items[nHoverResult]; // get tooltip content from highlighted result item.
+						tipListResults.SetToolTip(listBoxShown, sTip);
 						bShowTipResult = true;
 						return;
 					}
