@@ -318,8 +318,8 @@ namespace AddressPlus
             if (dBearing < 0.0)
                 dBearing = -dBearing;
             int nDegrees = (int)dBearing;
-            int nMinutes = (int)((dBearing - (double)nDegrees) * 60.0);
-            int nSeconds = (int)(((dBearing - (double)nDegrees) * 60.0 - (double)nMinutes) * 60.0);
+            int nMinutes = (int)((dBearing - nDegrees) * 60.0);
+            int nSeconds = (int)(((dBearing - nDegrees) * 60.0 - nMinutes) * 60.0);
             char cDegree = '°';
             return nDegrees.ToString() + cDegree + " " + nMinutes.ToString() + "' " + nSeconds.ToString() + "\"";
         }
@@ -384,19 +384,19 @@ namespace AddressPlus
             if (sPostcode.Substring(0, 2) != "BT")
             {
                 // For example, an easting of 237761 is halfway, so X = 34 + (int)(0.5*24) = 46.
-                double dPropX = (double)(nGridRefX - pSouthWest.X) / (double)(pNorthEast.X - pSouthWest.X);
+                double dPropX = (double)(nGridRefX - pSouthWest.X) / (pNorthEast.X - pSouthWest.X);
                 int nViewDeltaX = p600Mile.X - p0Mile.X;
                 nViewX = p0Mile.X + (int)(dPropX * nViewDeltaX);
-                double dPropY = (double)(pNorthEast.Y - nGridRefY) / (double)(pNorthEast.Y - pSouthWest.Y);
+                double dPropY = (double)(pNorthEast.Y - nGridRefY) / (pNorthEast.Y - pSouthWest.Y);
                 int nViewDeltaY = p0Mile.Y - p600Mile.Y;
                 nViewY = p600Mile.Y + (int)(dPropY * nViewDeltaY);
             }
             else
             {
-                double dPropX = (double)(nGridRefX - pNISouthWest.X) / (double)(pNINorthEast.X - pNISouthWest.X);
+                double dPropX = (double)(nGridRefX - pNISouthWest.X) / (pNINorthEast.X - pNISouthWest.X);
                 int nViewDeltaX = pNI260Mile.X - pNI0Mile.X;
                 nViewX = pNI0Mile.X + (int)(dPropX * nViewDeltaX);
-                double dPropY = (double)(nGridRefY - pNISouthWest.Y) / (double)(pNINorthEast.Y - pNISouthWest.Y);
+                double dPropY = (double)(nGridRefY - pNISouthWest.Y) / (pNINorthEast.Y - pNISouthWest.Y);
                 int nViewDeltaY = pNI260Mile.Y - pNI0Mile.Y;
                 nViewY = pNI0Mile.Y + (int)(dPropY * nViewDeltaY);
             }

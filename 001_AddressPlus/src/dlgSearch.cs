@@ -451,7 +451,7 @@ namespace AddressPlus
 
                             // Rounded percentage of candidates finished before this one; e.g. i =
                             // 3 of 8 gives 38. It stays below 100 because i < nCodes.
-                            int nProgress = (int)(((double)i / (double)nCodes) * 100 + 0.5);
+                            int nProgress = (int)(((double)i / nCodes) * 100 + 0.5);
                             progressSearch.Value = nProgress;
                             MonitorCancel();
 
@@ -2263,7 +2263,7 @@ namespace AddressPlus
 			&& (pntClient.Y < lblPremList.Height))
 			{
 				// Estimate the line which is under the mouse (allowing for dividing lines)
-				int nIdx = (int)((float)pntClient.Y/(float)lblPremList.Font.Height + 0.3);
+				int nIdx = (int)((float)pntClient.Y/lblPremList.Font.Height + 0.3);
 
 				// Is mouse over same line as before?
 				if(nIdx == nHoverPremise)
@@ -2437,7 +2437,7 @@ namespace AddressPlus
 				}
 			}
 
-			nPercent = (int)(((double)nCountEqual / (double)nTotal) * 100 + 0.5);
+			nPercent = (int)(((double)nCountEqual / nTotal) * 100 + 0.5);
 			return nPercent;
 		}
 
