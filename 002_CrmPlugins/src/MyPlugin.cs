@@ -70,22 +70,21 @@ namespace Crm.Plugins
                 {
                     // These are shared by every branch and start empty; line1 to line3 rely on
                     // starting as "" to decide which line the next road field fills.
-                    string postcode, no = "", roaddata = "", city = "", line1 = "", line2 = "", line3 = "", post_code = "";
+                    string postcode, areadata = "", roaddata = "", city = "", line1 = "", line2 = "", line3 = "", post_code = "";
                     // Each lookup result is a comma-separated record whose first field is read as
                     // the postcode and whose first three fields are skipped when building address
                     // lines.
-                    string[] postcoderay; // Seq, wing, building, premises, street, area, locality, town, post town, post code
+                    string[] roadfields; // Seq, wing, building, premises, street, area, locality, town, post town, post code
 
                     if (context.MessageName == "Update")
                     {
-                        BusinessEntity be;
                         // Create the context
                         crmService = context.CreateCrmService(false);
                                               
                         // The stored record is read with all columns, but the value returned is
                         // not used afterwards; the Target key "<entityname>id" must be present or
                         // the indexer fails before the lookup starts.
-                        be = crmService.Retrieve(entity.Name, ((Key)entity.Properties[entity.Name +"id"]).Value, new AllColumns());
+                        crmService.Retrieve(entity.Name, ((Key)entity.Properties[entity.Name +"id"]).Value, new AllColumns());
                         
                         switch (entity.Name)
                         {
@@ -97,48 +96,48 @@ namespace Crm.Plugins
                                     postcode = (string)entity.Properties["address1_postalcode"];
 
                                     int iRetVal;
-                                    bool retb;
+                                    bool failed;
 
                                     // A non-zero return from any of the three lookup calls counts
                                     // as a failure; the later calls still run, and any failure
                                     // leaves every address field as entered.
                                     iRetVal = UKNETLookup.SeekPostcode(postcode);
-                                    retb = false;
-                                    if (iRetVal != 0) { retb = true; }
-                                    iRetVal = UKNETLookup.GetAreaData(ref no);
-                                    if (iRetVal != 0) { retb = true; }
+                                    failed = false;
+                                    if (iRetVal != 0) { failed = true; }
+                                    iRetVal = UKNETLookup.GetAreaData(ref areadata);
+                                    if (iRetVal != 0) { failed = true; }
                                     else
                                     {
                                         // Only the text before the first comma, or failing that
                                         // the first semicolon, is kept as the town; for "Leeds,
                                         // West Yorkshire" the city becomes "Leeds".
-                                        city = no.Trim();
+                                        city = areadata.Trim();
                                         if (city.IndexOf(",") > -1) city = city.Substring(0, city.IndexOf(","));
                                         else if (city.IndexOf(";") > -1) city = city.Substring(0, city.IndexOf(";"));
                                     }
 
                                     iRetVal = UKNETLookup.GetRoadData(ref roaddata);
-                                    if (iRetVal != 0) { retb = true; }
-                                    if (!retb)
+                                    if (iRetVal != 0) { failed = true; }
+                                    if (!failed)
                                     {
                                         // Example: "7,,,12 High St,,Old Town" skips the first
                                         // three fields, drops the blank one and gives line1 "12
                                         // High St", line2 "Old Town", line3 "".
-                                        postcoderay = roaddata.Split(',');
+                                        roadfields = roaddata.Split(',');
                                         // The postcode written back is the one the lookup returns,
                                         // so the user's spelling or spacing of it is replaced.
-                                        post_code = postcoderay[0];
+                                        post_code = roadfields[0];
                                         // Blank fields are dropped so that lines fill in order
                                         // without gaps; anything past the third non-blank field is
                                         // joined onto line3 with ", " rather than being lost.
-                                        for (int i = 3; i < postcoderay.Length; i++) // ignore Seq, wingname, buildingname
+                                        for (int i = 3; i < roadfields.Length; i++) // ignore Seq, wingname, buildingname
                                         {
-                                            if (postcoderay[i].Trim() != "")
+                                            if (roadfields[i].Trim() != "")
                                             {
-                                                if (line1 == "") line1 = postcoderay[i];
-                                                else if (line2 == "") line2 = postcoderay[i];
-                                                else if (line3 == "") line3 = postcoderay[i];
-                                                else line3 += ", " + postcoderay[i];
+                                                if (line1 == "") line1 = roadfields[i];
+                                                else if (line2 == "") line2 = roadfields[i];
+                                                else if (line3 == "") line3 = roadfields[i];
+                                                else line3 += ", " + roadfields[i];
                                             }
                                         }
                                         // All five fields are written even when empty, so a lookup
@@ -161,33 +160,33 @@ namespace Crm.Plugins
                                     postcode = (string)entity.Properties["address1_postalcode"];
 
                                     int iRetVal;
-                                    bool retb;
+                                    bool failed;
 
                                     iRetVal = UKNETLookup.SeekPostcode(postcode);
-                                    retb = false;
-                                    if (iRetVal != 0) { retb = true; }
-                                    iRetVal = UKNETLookup.GetAreaData(ref no);
-                                    if (iRetVal != 0) { retb = true; } else
+                                    failed = false;
+                                    if (iRetVal != 0) { failed = true; }
+                                    iRetVal = UKNETLookup.GetAreaData(ref areadata);
+                                    if (iRetVal != 0) { failed = true; } else
                                     {
-                                        city = no.Trim();
+                                        city = areadata.Trim();
                                         if (city.IndexOf(",") > -1) city = city.Substring(0, city.IndexOf(","));
                                         else if (city.IndexOf(";") > -1) city = city.Substring(0, city.IndexOf(";"));
                                     }
 
                                     iRetVal = UKNETLookup.GetRoadData(ref roaddata);
-                                    if(iRetVal != 0) { retb = true; }
-                                    if (!retb)
+                                    if(iRetVal != 0) { failed = true; }
+                                    if (!failed)
                                     {
-                                        postcoderay = roaddata.Split(',');
-                                        post_code = postcoderay[0];
-                                        for (int i = 3; i < postcoderay.Length; i++) // ignore Seq, wingname, buildingname
+                                        roadfields = roaddata.Split(',');
+                                        post_code = roadfields[0];
+                                        for (int i = 3; i < roadfields.Length; i++) // ignore Seq, wingname, buildingname
                                         {
-                                            if (postcoderay[i].Trim() != "")
+                                            if (roadfields[i].Trim() != "")
                                             {
-                                                if (line1 == "") line1 = postcoderay[i];
-                                                else if (line2 == "") line2 = postcoderay[i];
-                                                else if (line3 == "") line3 = postcoderay[i];
-                                                else line3 += ", " + postcoderay[i];
+                                                if (line1 == "") line1 = roadfields[i];
+                                                else if (line2 == "") line2 = roadfields[i];
+                                                else if (line3 == "") line3 = roadfields[i];
+                                                else line3 += ", " + roadfields[i];
                                             }
                                         }
                                         setFieldString(entity, "address1_postalcode", post_code);
@@ -219,34 +218,34 @@ namespace Crm.Plugins
                                     postcode = (string)entity.Properties["address1_postalcode"];
 
                                     int iRetVal;
-                                    bool retb;
+                                    bool failed;
 
                                     iRetVal = UKNETLookup.SeekPostcode(postcode);
-                                    retb = false;
-                                    if (iRetVal != 0) { retb = true; }
-                                    iRetVal = UKNETLookup.GetAreaData(ref no);
-                                    if (iRetVal != 0) { retb = true; }
+                                    failed = false;
+                                    if (iRetVal != 0) { failed = true; }
+                                    iRetVal = UKNETLookup.GetAreaData(ref areadata);
+                                    if (iRetVal != 0) { failed = true; }
                                     else
                                     {
-                                        city = no.Trim();
+                                        city = areadata.Trim();
                                         if (city.IndexOf(",") > -1) city = city.Substring(0, city.IndexOf(","));
                                         else if (city.IndexOf(";") > -1) city = city.Substring(0, city.IndexOf(";"));
                                     }
 
                                     iRetVal = UKNETLookup.GetRoadData(ref roaddata);
-                                    if (iRetVal != 0) { retb = true; }
-                                    if (!retb)
+                                    if (iRetVal != 0) { failed = true; }
+                                    if (!failed)
                                     {
-                                        postcoderay = roaddata.Split(',');
-                                        post_code = postcoderay[0];
-                                        for (int i = 3; i < postcoderay.Length; i++) // ignore Seq, wingname, buildingname
+                                        roadfields = roaddata.Split(',');
+                                        post_code = roadfields[0];
+                                        for (int i = 3; i < roadfields.Length; i++) // ignore Seq, wingname, buildingname
                                         {
-                                            if (postcoderay[i].Trim() != "")
+                                            if (roadfields[i].Trim() != "")
                                             {
-                                                if (line1 == "") line1 = postcoderay[i];
-                                                else if (line2 == "") line2 = postcoderay[i];
-                                                else if (line3 == "") line3 = postcoderay[i];
-                                                else line3 += ", " + postcoderay[i];
+                                                if (line1 == "") line1 = roadfields[i];
+                                                else if (line2 == "") line2 = roadfields[i];
+                                                else if (line3 == "") line3 = roadfields[i];
+                                                else line3 += ", " + roadfields[i];
                                             }
                                         }
                                         setFieldString(entity, "address1_postalcode", post_code);
@@ -263,34 +262,34 @@ namespace Crm.Plugins
                                     postcode = (string)entity.Properties["address1_postalcode"];
 
                                     int iRetVal;
-                                    bool retb;
+                                    bool failed;
 
                                     iRetVal = UKNETLookup.SeekPostcode(postcode);
-                                    retb = false;
-                                    if (iRetVal != 0) { retb = true; }
-                                    iRetVal = UKNETLookup.GetAreaData(ref no);
-                                    if (iRetVal != 0) { retb = true; }
+                                    failed = false;
+                                    if (iRetVal != 0) { failed = true; }
+                                    iRetVal = UKNETLookup.GetAreaData(ref areadata);
+                                    if (iRetVal != 0) { failed = true; }
                                     else
                                     {
-                                        city = no.Trim();
+                                        city = areadata.Trim();
                                         if (city.IndexOf(",") > -1) city = city.Substring(0, city.IndexOf(","));
                                         else if (city.IndexOf(";") > -1) city = city.Substring(0, city.IndexOf(";"));
                                     }
 
                                     iRetVal = UKNETLookup.GetRoadData(ref roaddata);
-                                    if (iRetVal != 0) { retb = true; }
-                                    if (!retb)
+                                    if (iRetVal != 0) { failed = true; }
+                                    if (!failed)
                                     {
-                                        postcoderay = roaddata.Split(',');
-                                        post_code = postcoderay[0];
-                                        for (int i = 3; i < postcoderay.Length; i++) // ignore Seq, wingname, buildingname
+                                        roadfields = roaddata.Split(',');
+                                        post_code = roadfields[0];
+                                        for (int i = 3; i < roadfields.Length; i++) // ignore Seq, wingname, buildingname
                                         {
-                                            if (postcoderay[i].Trim() != "")
+                                            if (roadfields[i].Trim() != "")
                                             {
-                                                if (line1 == "") line1 = postcoderay[i];
-                                                else if (line2 == "") line2 = postcoderay[i];
-                                                else if (line3 == "") line3 = postcoderay[i];
-                                                else line3 += ", " + postcoderay[i];
+                                                if (line1 == "") line1 = roadfields[i];
+                                                else if (line2 == "") line2 = roadfields[i];
+                                                else if (line3 == "") line3 = roadfields[i];
+                                                else line3 += ", " + roadfields[i];
                                             }
                                         }
                                         setFieldString(entity, "address1_postalcode", post_code);
